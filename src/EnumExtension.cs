@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public static class EnumExtension 
+{
+    /// <summary>
+    /// 获取枚举长度
+    /// </summary>
+    /// <param name="e"></param>
+    /// <returns></returns>
+    public static int GetEnumLength(System.Type e)
+    {
+        // Aliased names with equal values each count, so this is not the highest value plus one.
+        string[] type = System.Enum.GetNames(e);
+
+        return type.Length;
+    }
+}

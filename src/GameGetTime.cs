@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members. Attaching it adds no behaviour.
+/// </summary>
+public class GameGetTime : MonoBehaviour
+{
+}
