@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EasyExcelGenerated;
 using DalnoRa.Core;
 using DalnoRa.Game.UI;
-using Tool.Utils.Time;
+using GameClock2 = Tool.Utils.Time.GameClock2;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -468,4 +468,320 @@ namespace EasyExcelGenerated
 				row.OnAfterSerialized();
 		}
 	}
+
+	/// <summary>
+	/// ScoreConfig
+	/// </summary>
+	[Serializable]
+	public class ScoreConfig : EERowData
+	{
+		/// <summary>
+		/// Keyed by id; row n (id n) is the n-th tile of a cleared group (addScore) or the n-th leftover
+		/// tile at the end of a level (deductScore).
+		/// </summary>
+		[EEKeyField]	[SerializeField] private int _id;
+		[SerializeField] private int _addScore; // 消除加分
+		[SerializeField] private int _deductScore; // 剩余扣分
+		public int id { get { return _id; } }
+		/// <summary>
+		/// 消除加分
+		/// </summary>
+		public int addScore { get { return _addScore; } }
+		/// <summary>
+		/// 剩余扣分
+		/// </summary>
+		public int deductScore { get { return _deductScore; } }
+
+		public override void OnAfterSerialized()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Same pattern as GameConfig_DampingConfig_Sheet, for ScoreConfig rows.
+	/// </summary>
+	public class GameConfig_ScoreConfig_Sheet : EERowDataCollection
+	{
+		[SerializeField] List<ScoreConfig> elements = new List<ScoreConfig>();
+		public override void AddData(EERowData data)
+		{
+			this.elements.Add(data as ScoreConfig);
+		}
+
+		public override int GetDataCount()
+		{
+			return this.elements.Count;
+		}
+
+		public override EERowData GetData(int index)
+		{
+			return this.elements[index];
+		}
+
+		public override void OnAfterSerialized()
+		{
+			foreach(var row in this.elements)
+				row.OnAfterSerialized();
+		}
+	}
+
+	/// <summary>
+	/// RedSection
+	/// </summary>
+	[Serializable]
+	public class RedSection : EERowData
+	{
+		/// <summary>
+		/// Keyed by id; Section is the half-open balance range [Section[0], Section[1]) in yuan, Min and
+		/// Max the red amount rolled for a balance in it.
+		/// </summary>
+		[EEKeyField]	[SerializeField] private int _id;
+		[SerializeField] private float[] _Section; // 余额区间
+		[SerializeField] private float _Min; // 最小金额
+		[SerializeField] private float _Max; // 最大金额
+		public int id { get { return _id; } }
+		/// <summary>
+		/// 余额区间
+		/// </summary>
+		public float[] Section { get { return _Section; } }
+		/// <summary>
+		/// 最小金额
+		/// </summary>
+		public float Min { get { return _Min; } }
+		/// <summary>
+		/// 最大金额
+		/// </summary>
+		public float Max { get { return _Max; } }
+
+		public override void OnAfterSerialized()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Same pattern as GameConfig_DampingConfig_Sheet, for RedSection rows.
+	/// </summary>
+	public class GameConfig_RedSection_Sheet : EERowDataCollection
+	{
+		[SerializeField] List<RedSection> elements = new List<RedSection>();
+		public override void AddData(EERowData data)
+		{
+			this.elements.Add(data as RedSection);
+		}
+
+		public override int GetDataCount()
+		{
+			return this.elements.Count;
+		}
+
+		public override EERowData GetData(int index)
+		{
+			return this.elements[index];
+		}
+
+		public override void OnAfterSerialized()
+		{
+			foreach(var row in this.elements)
+				row.OnAfterSerialized();
+		}
+	}
+
+	/// <summary>
+	/// RedSchduleSection
+	/// </summary>
+	[Serializable]
+	public class RedSchduleSection : EERowData
+	{
+		/// <summary>
+		/// Keyed by id; rows of one line (linesId) are thresholds of that line's progress (progressAlue,
+		/// percent). min_a/max_a is the progress of a level red, min_b/max_b of an elimination red.
+		/// </summary>
+		[EEKeyField]	[SerializeField] private int _id;
+		[SerializeField] private int _linesId; // 红包档位
+		[SerializeField] private float _progressAlue; // 进度阈值
+		[SerializeField] private float _min_a; // 关卡红包最小进度
+		[SerializeField] private float _max_a; // 关卡红包最大进度
+		[SerializeField] private float _min_b; // 消除红包最小进度
+		[SerializeField] private float _max_b; // 消除红包最大进度
+		public int id { get { return _id; } }
+		/// <summary>
+		/// 红包档位
+		/// </summary>
+		public int linesId { get { return _linesId; } }
+		/// <summary>
+		/// 进度阈值
+		/// </summary>
+		public float progressAlue { get { return _progressAlue; } }
+		/// <summary>
+		/// 关卡红包最小进度
+		/// </summary>
+		public float min_a { get { return _min_a; } }
+		/// <summary>
+		/// 关卡红包最大进度
+		/// </summary>
+		public float max_a { get { return _max_a; } }
+		/// <summary>
+		/// 消除红包最小进度
+		/// </summary>
+		public float min_b { get { return _min_b; } }
+		/// <summary>
+		/// 消除红包最大进度
+		/// </summary>
+		public float max_b { get { return _max_b; } }
+
+		public override void OnAfterSerialized()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Same pattern as GameConfig_DampingConfig_Sheet, for RedSchduleSection rows.
+	/// </summary>
+	public class GameConfig_RedSchduleSection_Sheet : EERowDataCollection
+	{
+		[SerializeField] List<RedSchduleSection> elements = new List<RedSchduleSection>();
+		public override void AddData(EERowData data)
+		{
+			this.elements.Add(data as RedSchduleSection);
+		}
+
+		public override int GetDataCount()
+		{
+			return this.elements.Count;
+		}
+
+		public override EERowData GetData(int index)
+		{
+			return this.elements[index];
+		}
+
+		public override void OnAfterSerialized()
+		{
+			foreach(var row in this.elements)
+				row.OnAfterSerialized();
+		}
+	}
+
+	/// <summary>
+	/// RedSchduleTabel
+	/// </summary>
+	[Serializable]
+	public class RedSchduleTabel : EERowData
+	{
+		/// <summary>
+		/// Keyed by linesId; line n holds progress n*100-100 to n*100, lines is its amount in yuan and
+		/// withDrawKey the cash-out key.
+		/// </summary>
+		[EEKeyField]	[SerializeField] private int _linesId; // 红包档位
+		[SerializeField] private float _lines; // 提现金额
+		[SerializeField] private string _withDrawKey; // 提现key
+		/// <summary>
+		/// 红包档位
+		/// </summary>
+		public int linesId { get { return _linesId; } }
+		/// <summary>
+		/// 提现金额
+		/// </summary>
+		public float lines { get { return _lines; } }
+		/// <summary>
+		/// 提现key
+		/// </summary>
+		public string withDrawKey { get { return _withDrawKey; } }
+
+		public override void OnAfterSerialized()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Same pattern as GameConfig_DampingConfig_Sheet, for RedSchduleTabel rows.
+	/// </summary>
+	public class GameConfig_RedSchduleTabel_Sheet : EERowDataCollection
+	{
+		[SerializeField] List<RedSchduleTabel> elements = new List<RedSchduleTabel>();
+		public override void AddData(EERowData data)
+		{
+			this.elements.Add(data as RedSchduleTabel);
+		}
+
+		public override int GetDataCount()
+		{
+			return this.elements.Count;
+		}
+
+		public override EERowData GetData(int index)
+		{
+			return this.elements[index];
+		}
+
+		public override void OnAfterSerialized()
+		{
+			foreach(var row in this.elements)
+				row.OnAfterSerialized();
+		}
+	}
+
+	/// <summary>
+	/// ShareRedSchdule
+	/// </summary>
+	[Serializable]
+	public class ShareRedSchdule : EERowData
+	{
+		/// <summary>
+		/// Keyed by QuotaId; a tier of Value yuan that can be withdrawn once per GetMoneyKey entry. Each
+		/// video adds 1/VideoNum of a bar.
+		/// </summary>
+		[EEKeyField]	[SerializeField] private int _QuotaId; // 档位
+		[SerializeField] private float _Value; // 金额
+		[SerializeField] private string[] _GetMoneyKey; // 提现key
+		[SerializeField] private int _VideoNum; // 满一档的视频次数
+		/// <summary>
+		/// 档位
+		/// </summary>
+		public int QuotaId { get { return _QuotaId; } }
+		/// <summary>
+		/// 金额
+		/// </summary>
+		public float Value { get { return _Value; } }
+		/// <summary>
+		/// 提现key
+		/// </summary>
+		public string[] GetMoneyKey { get { return _GetMoneyKey; } }
+		/// <summary>
+		/// 满一档的视频次数
+		/// </summary>
+		public int VideoNum { get { return _VideoNum; } }
+
+		public override void OnAfterSerialized()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Same pattern as GameConfig_DampingConfig_Sheet, for ShareRedSchdule rows.
+	/// </summary>
+	public class GameConfig_ShareRedSchdule_Sheet : EERowDataCollection
+	{
+		[SerializeField] List<ShareRedSchdule> elements = new List<ShareRedSchdule>();
+		public override void AddData(EERowData data)
+		{
+			this.elements.Add(data as ShareRedSchdule);
+		}
+
+		public override int GetDataCount()
+		{
+			return this.elements.Count;
+		}
+
+		public override EERowData GetData(int index)
+		{
+			return this.elements[index];
+		}
+
+		public override void OnAfterSerialized()
+		{
+			foreach(var row in this.elements)
+				row.OnAfterSerialized();
+		}
+	}
 }

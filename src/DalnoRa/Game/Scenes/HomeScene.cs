@@ -274,7 +274,7 @@ namespace DalnoRa.Game.Scenes
         /// </summary>
         public void OnWD()
         {
-            OpenPopup<RedSchdulePanel>("Popups/RedSchdulePanel");
+            OpenPopup<WalletPopup>("Popups/WalletPopup");
             UmengDisMgr.Instance.CountOnPeoples("withdraw_showp", "0_" + numLevel);
             UmengDisMgr.Instance.CountOnNumber("withdraw_showu", "0_" + numLevel);
         }

@@ -1,6 +1,5 @@
 using DalnoRa.Core;
 using System;
-using Tool.Utils.Time.GameClock2;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +7,8 @@ using DG.Tweening;
 
 namespace DalnoRa.Game.Scenes
 {
+    using Tool.Utils.Time.GameClock2;
+
     public class LoadingScene : BaseScene
     {
         public Button btnLogin;
