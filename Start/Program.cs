@@ -7,10 +7,14 @@ namespace Start
 {
     public static class Program
     {
-        /// <summary>dotnet run --project Start [scene] &lt; commands.txt</summary>
+        /// <summary>dotnet run --project Start [scene [seed]] &lt; commands.txt (a seed makes the boards repeat)</summary>
         public static int Main(string[] args)
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
+            if (args.Length > 1)
+            {
+                UnityEngine.Random.InitState(int.Parse(args[1]));
+            }
             Host host = new Host(Console.Out);
             host.Open(args.Length > 0 ? args[0] : "LoadingScene");
             string line;

@@ -26,7 +26,11 @@ public static class DoTweenExtension
         sequence.Append(DOTween.To((value) =>
         {
             mtext.text = value.GetFloat(1).ToString();
-        }, oldtext, newText, 4));
+        }, oldtext, newText, durtion));
+        sequence.AppendCallback(() =>
+        {
+            if (onComplete != null) onComplete();
+        });
     }
 
     /// <summary>

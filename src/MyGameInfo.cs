@@ -870,7 +870,7 @@ public class MyGameInfo
 
     /// <summary>
     /// Claiming a task also adds to TodayHaveGetTasks, which re-checks the newcomer milestones.
-    /// UpdataDay does not reset that count or these claim flags.
+    /// UpdataDay does not reset that count; a slot's claim flag is cleared when a new day's task is set in it.
     /// </summary>
     public void SetTodayTask(int id)
     {
@@ -921,6 +921,7 @@ public class MyGameInfo
         for (int i = 0; i < fives.Count; i++)
         {
             SetTodayTaskId(i,fives[i]);
+            PlayerPrefs.SetInt("IsGetTodayTask" + i, 0);
         }
           
     }
@@ -932,9 +933,9 @@ public class MyGameInfo
         List<int> r = new List<int>();
         while (r.Count < 5)
         {
-            // The upper bound is exclusive, so IDs run from 1 to max - 1. This loop never ends if
-            // fewer than five distinct values exist, which happens when max is below 6.
-            int rNum = o.Next(1, max);
+            // IDs run from 1 to max. This loop never ends if fewer than five distinct values exist,
+            // which happens when max is below 5.
+            int rNum = o.Next(1, max + 1);
 
             if (!r.Contains(rNum))
             {

@@ -18,7 +18,8 @@
 // assembly. Members are set after the whole file is built, so refs may point forward; "position" is applied
 // while building, before any component member (such as a parent's anchoredPosition) is set.
 // A member name is looked up as a serialized field (public or [SerializeField]), then as "m_" + Name
-// (the engine stand-ins keep their state so), then as a public property with a setter. Values:
+// (the engine stand-ins keep their state so), then as a public property with a setter; "_type" names a member
+// called "type" (the key "type" itself names the component's class). Values:
 //   numbers, strings, bools; enums by name ("Block1", "A, B" for flags) or number;
 //   [x, y] / [x, y, z] / [x, y, z, w] for Vector2/3/4, [r, g, b, a] (or [r, g, b]) for Color,
 //   [x, y, w, h] for Rect, [x, y, z] euler for Quaternion;
@@ -134,6 +135,7 @@ namespace UnityEngine
             Type type = target.GetType();
             List<FieldInfo> fields = Cloner.SerializedFields(type).ToList();
             string alt = "m_" + char.ToUpperInvariant(name[0]) + name.Substring(1);
+            if (name == "_type") name = "type";
             FieldInfo f = fields.FirstOrDefault(x => x.Name == name) ?? fields.FirstOrDefault(x => x.Name == alt);
             try
             {

@@ -165,6 +165,7 @@ namespace DalnoRa.Game.Scenes
             }
             else
             {
+                overlayLevel = 0;
                 levelConfig = ConfigMgr.Instance.levelConfigs[pref_level - 1];
             }
             // Analytics key "level_restartCount", for example "7_2", used by every event that
@@ -2039,6 +2040,14 @@ namespace DalnoRa.Game.Scenes
             if (this.currentPopups.Count == 0 && !this.gameMoveinge)
             {
                 this.OpenPopup<SettingPopup>("Popups/SettingPopup");
+            }
+        }
+
+        public void OnPauseButtonPressed()
+        {
+            if (this.currentPopups.Count == 0 && !this.gameMoveinge)
+            {
+                this.OpenPopup<PausePopup>("Popups/PausePopup");
             }
         }
 
