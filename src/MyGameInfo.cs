@@ -104,6 +104,7 @@ public class MyGameInfo
     private void UpdataDay()
     {
         DayLotteryTime = 0;
+        TodayLottery = 0;
         Todaylevel = 0;
         TodayVideo = 0;
         CompoundBomb = 0;

@@ -50,6 +50,7 @@ public class DayRulesTests : IDisposable
         g.TodayVideo = 7;
         g.Todaylevel = 3;
         g.DayLotteryTime = 4;
+        g.TodayLottery = 3;
         g.RemoveTile2 = 60;
         PigMoneyData.instance.TodayDayPigMoney = 2;
         for (int i = 0; i < 5; i++)
@@ -60,14 +61,14 @@ public class DayRulesTests : IDisposable
         Launch(Day1.AddHours(13.9)); // 23:54, same day
         g = MyGameInfo.instance;
         Assert.False(g.isFirstLoging);
-        Assert.Equal(new[] { 7, 3, 4, 60, 1 }, new[] { g.TodayVideo, g.Todaylevel, g.DayLotteryTime, g.RemoveTile2, g.OnLineDays });
+        Assert.Equal(new[] { 7, 3, 4, 3, 60, 1 }, new[] { g.TodayVideo, g.Todaylevel, g.DayLotteryTime, g.TodayLottery, g.RemoveTile2, g.OnLineDays });
         Assert.All(Tasks(), id => Assert.Equal(8, id));
         Assert.Equal(Day1.ToString(), g.OnlineDataTime);
 
         DateTime day2 = Day1.AddHours(14.5); // 00:30 the next day
         Launch(day2);
         g = MyGameInfo.instance;
-        Assert.Equal(new[] { 0, 0, 0, 0, 2 }, new[] { g.TodayVideo, g.Todaylevel, g.DayLotteryTime, g.RemoveTile2, g.OnLineDays });
+        Assert.Equal(new[] { 0, 0, 0, 0, 0, 2 }, new[] { g.TodayVideo, g.Todaylevel, g.DayLotteryTime, g.TodayLottery, g.RemoveTile2, g.OnLineDays });
         Assert.Equal(2f, PigMoneyData.instance.LastDayPigMoney);
         Assert.Equal(0f, PigMoneyData.instance.TodayDayPigMoney);
         Assert.Equal(5, Tasks().Where(id => id >= 1 && id <= 8).Distinct().Count());

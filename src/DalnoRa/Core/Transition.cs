@@ -13,7 +13,7 @@ namespace DalnoRa.Core
         private static Transition current;
 
         /// <summary>
-        /// Loads scene after duration / 2 seconds. A call while a change is running is ignored.
+        /// Loads scene after duration / 2 seconds. A call before that load is ignored.
         /// </summary>
         public static void LoadLevel(string scene, float duration, Color color)
         {
@@ -29,6 +29,7 @@ namespace DalnoRa.Core
         {
             yield return new WaitForSeconds(duration / 2);
             SceneManager.LoadScene(scene);
+            current = null;
             yield return new WaitForSeconds(duration / 2);
             Destroy(gameObject);
         }

@@ -77,18 +77,18 @@ namespace DalnoRa.Game.Popups
             // ad's completion callback.
             if (adid == null || adid == "")
             {
+                MyGameInfo.instance.GameRmb += videoReward + reward;
                 openCallback?.Invoke();
                 Close();
-                MyGameInfo.instance.GameRmb += videoReward + reward;
             }
             else
             {
                 AdControl.Instance.ShowRwAd(adid,
                     () =>
                     {
+                        MyGameInfo.instance.GameRmb += videoReward + reward;
                         openCallback?.Invoke();
                         Close();
-                        MyGameInfo.instance.GameRmb += videoReward + reward;
                     });
             }
             // These click events fire as soon as the button is pressed, before the ad has run or
