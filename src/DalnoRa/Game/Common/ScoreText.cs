@@ -10,23 +10,27 @@ namespace DalnoRa.Game.Common
     /// </summary>
     public class ScoreText : MonoBehaviour
     {
-        private const float riseDistance = 80f;   // 上升距离（画布单位）
-        private const float duration = 0.6f;      // 动画时长
-        private const float bigScale = 1.5f;      // 放大显示时的缩放
-
         private int tweenId = -1;
 
         /// <summary>
-        /// Floats the text up while it fades out, then returns it to its pool. big shows it at
-        /// 1.5 times its size.
+        /// Floats the text up 80 canvas units in 0.6 s while it fades out, then returns it to its
+        /// pool. big shows it at 1.5 times its size.
         /// </summary>
         public void StartAnimation(bool big)
+        {
+            Animate(80f, 0.6f, big ? 1.5f : 1f);
+        }
+
+        /// <summary>
+        /// Rises riseDistance over duration, fading out over the second half, then goes back to its pool.
+        /// </summary>
+        protected void Animate(float riseDistance, float duration, float scale)
         {
             var rect = GetComponent<RectTransform>();
             var text = GetComponent<Text>();
             var start = rect.anchoredPosition;
             var color = text.color;
-            transform.localScale = Vector3.one * (big ? bigScale : 1f);
+            transform.localScale = Vector3.one * scale;
 
             if (tweenId >= 0)
             {
