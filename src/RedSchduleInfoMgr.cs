@@ -177,26 +177,7 @@ public class RedSchduleInfoMgr
         string json = PlayerPrefs.GetString(SaveKey, "");
         if (data == null || json != loadedJson)
         {
-            data = null;
-            if (!string.IsNullOrEmpty(json))
-            {
-                try
-                {
-                    data = JsonConvert.DeserializeObject<CommonData>(json);
-                }
-                catch (JsonException e)
-                {
-                    Debug.LogError("红包进度数据读取失败: " + e.Message);
-                }
-            }
-            if (data == null)
-            {
-                data = new CommonData();
-            }
-            if (data.WithdrawedLines == null)
-            {
-                data.WithdrawedLines = new List<int>();
-            }
+            data = string.IsNullOrEmpty(json) ? new CommonData() : JsonConvert.DeserializeObject<CommonData>(json);
             loadedJson = json;
             nowSchdule.Value = data.Schdule;
         }

@@ -169,31 +169,11 @@ public class ShareRedSchduleData
     private void Load()
     {
         string json = PlayerPrefs.GetString(SaveKey, "");
-        if (data != null && json == loadedJson)
+        if (data == null || json != loadedJson)
         {
-            return;
+            data = string.IsNullOrEmpty(json) ? new CommonData() : JsonConvert.DeserializeObject<CommonData>(json);
+            loadedJson = json;
         }
-        data = null;
-        if (!string.IsNullOrEmpty(json))
-        {
-            try
-            {
-                data = JsonConvert.DeserializeObject<CommonData>(json);
-            }
-            catch (JsonException e)
-            {
-                Debug.LogError("零花钱数据读取失败: " + e.Message);
-            }
-        }
-        if (data == null)
-        {
-            data = new CommonData();
-        }
-        if (data.WDTimes == null)
-        {
-            data.WDTimes = new Dictionary<int, int>();
-        }
-        loadedJson = json;
     }
 
     private void Save()

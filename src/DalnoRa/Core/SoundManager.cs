@@ -28,7 +28,6 @@ namespace DalnoRa.Core
         }
 
         private readonly Dictionary<string, AudioClip> sounds = new Dictionary<string, AudioClip>();
-        private readonly List<AudioSource> loopSources = new List<AudioSource>();
         private AudioSource audioSource;
 
         private void Awake()
@@ -64,11 +63,9 @@ namespace DalnoRa.Core
                 return;
             if (loop)
             {
-                var source = gameObject.AddComponent<AudioSource>();
-                source.clip = clip;
-                source.loop = true;
-                source.Play();
-                loopSources.Add(source);
+                audioSource.clip = clip;
+                audioSource.loop = true;
+                audioSource.Play();
             }
             else
             {
@@ -114,12 +111,7 @@ namespace DalnoRa.Core
             if (!enabled)
             {
                 // 关闭音效时停掉循环中的音效
-                foreach (var source in loopSources)
-                {
-                    source.Stop();
-                    Destroy(source);
-                }
-                loopSources.Clear();
+                audioSource.Stop();
             }
         }
 
