@@ -192,6 +192,7 @@ namespace DalnoRa.Game.Scenes
                             OpenPopup<RedTwoPopup>("Popups/RedTwoPopup", (popup2) =>
                             {
                                 RedSchduleInfoMgr.RedSchdule.AddSchdule(reward2);
+                                MyGameInfo.instance.GameRmb += reward;
                                 popup2.OnOpen(reward, "", () => { });
                             });
                             // The claim time is reset only inside the ad callback, so the
