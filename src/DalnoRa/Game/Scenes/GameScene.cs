@@ -1830,6 +1830,7 @@ namespace DalnoRa.Game.Scenes
 
         public void RestartGame()
         {
+            gameState.score = MyGameInfo.instance.GameScore;
             this.ResetLevelData();
         }
 
