@@ -5,7 +5,8 @@ namespace DalnoRa.Core
 {
     /// <summary>
     /// Plays the game's sound effects by clip name and keeps the sound and music settings
-    /// (PlayerPrefs "sound_enabled" / "music_enabled", 1 or 0; both on when never saved).
+    /// (PlayerPrefs "sound_enabled" / "music_enabled", 1 or 0; both off when never saved, as
+    /// SettingPopup reads them).
     /// </summary>
     public class SoundManager : MonoBehaviour
     {
@@ -44,12 +45,12 @@ namespace DalnoRa.Core
 
         private bool SoundEnabled
         {
-            get { return PlayerPrefs.GetInt("sound_enabled", 1) == 1; }
+            get { return PlayerPrefs.GetInt("sound_enabled") == 1; }
         }
 
         private bool MusicEnabled
         {
-            get { return PlayerPrefs.GetInt("music_enabled", 1) == 1; }
+            get { return PlayerPrefs.GetInt("music_enabled") == 1; }
         }
 
         /// <summary>
