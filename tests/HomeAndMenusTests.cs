@@ -41,17 +41,24 @@ public class HomeAndMenusTests
         Assert.Equal(new[] { "SiginPopup", "SettingPopup", "LottryPopup", "WalletPopup", "SiginPopup", "NewManPopup",
             "DayTaskPopup", "ShareSchdulePanel", "PigMoneyPopup", "OverLevelPopup" }, PopupNames());
 
+        // The timed red is ready on a new save: it credits what RedTwoPopup says it deposits.
+        float rmb = MyGameInfo.instance.GameRmb;
+        string red = host.Run("click Canvas/Buttons/btnLimt\nwait 1\nscreen");
+        float added = MyGameInfo.instance.GameRmb - rmb;
+        Assert.True(added > 0);
+        Assert.Contains($"RedTwoPopup(Clone)/txtAdd: {added:f2}元已存入", red);
+        Assert.Contains($"RedTwoPopup(Clone)/txtHave: {MyGameInfo.instance.GameRmb:f2}元", red);
+
         Assert.Contains("scene: GameScene", host.Run("click Canvas/btnPlay\nwait 1\nscreen"));
     }
 
     [Fact]
     public void SettingsSlidersChangeWhatSaveKeeps()
     {
-        Start.Host host = OpenHome(() =>
-        {
-            PlayerPrefs.SetInt("sound_enabled", 1);
-            PlayerPrefs.SetInt("music_enabled", 0);
-        });
+        Start.Host host = OpenHome();
+        // Never saved, sound is off for SoundManager as for the popup: the home screen's sound button turns it on.
+        host.Run("click Canvas/Top/btnSound");
+        Assert.Equal(1, PlayerPrefs.GetInt("sound_enabled"));
         string help = host.Run("click Canvas/Top/btnSetting\nwait 0.1\nclick btnHelp\nwait 0.1\nscreen\nclick btnOk");
         Assert.Contains("AlertPopup(Clone)/bodyText: Do you need help?", help);
 
@@ -75,6 +82,7 @@ public class HomeAndMenusTests
 
         host.Run("click btnPause\nwait 0.1\nclick btnRestart\nwait 0.1");
         Assert.Equal(100, scene.tileEntities.Count(t => t != null));
+        Assert.Equal("0", scene.gameUi.txtAllSocres.text);
 
         // isNew is 0: home opens, then plays level 1 again at once.
         Assert.Contains("scene: HomeScene", host.Run("wait 3\nclick btnPause\nwait 0.1\nclick btnHome\nwait 0.6\nscreen"));

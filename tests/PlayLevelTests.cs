@@ -58,7 +58,11 @@ public class PlayLevelTests
     public void StartReachesLevelOneWithItsGoal()
     {
         Start.Host host = TestGame.Open("LoadingScene");
-        string screen = host.Run("wait 9\nscreen");
+        // The bar fills from empty over 1.5 s.
+        UnityEngine.UI.Image bar = TestGame.Find<LoadingScene>().imgPro;
+        host.Run("wait 0.75");
+        Assert.InRange(bar.fillAmount, 0.4f, 0.6f);
+        string screen = host.Run("wait 8.25\nscreen");
 
         Assert.Contains("scene: GameScene", screen);
         Assert.Contains("levelText: 第1关", screen);
