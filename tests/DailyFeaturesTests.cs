@@ -65,6 +65,7 @@ public class DailyFeaturesTests : IDisposable
         {
             MyGameInfo.instance.SetTodayTaskId(0, 7); // 观看视频5次
             MyGameInfo.instance.SetTodayTaskId(1, 5); // 签到1次, not signed in
+            MyGameInfo.instance.SetTodayTaskId(2, 8); // levels, none today
             PlayerPrefs.SetInt("TodayVideo", 5);
         });
         string s = host.Run("click btnDayTask\nwait 0.5\nscreen\nclick Item1/btn\nwait 0.5\nscreen");
@@ -81,6 +82,22 @@ public class DailyFeaturesTests : IDisposable
         s = host.Run("wait 3\nclick CloseBtn\nclick Item2/btn\nwait 0.5\nscreen");
         Assert.Contains("popups: SiginPopup(Clone)", s);
         Assert.Null(TestGame.Find<DayTaskPopup>());
+
+        // Going to play closes the popup and its message ad with it.
+        host.Run("click SiginPopup(Clone)/btnClose\nclick btnDayTask\nwait 0.5");
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            s = host.Run("click Item3/btn\nwait 0.5\nscreen");
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        Assert.Contains("popups: \n", s);
+        Assert.Contains("[Ads] hide native", log.ToString());
     }
 
     /// <summary>A seed whose first draw of Random.Range(0, 100) falls in [lo, hi).</summary>

@@ -47,6 +47,12 @@ public class ExamplesAndHelpersTests
         Assert.True(example.target != null);
         AssertSaved(example.target);
 
+        // A target with no parent is itself the root.
+        SaveTransform root = new GameObject("Lone").AddComponent<SaveTransform>();
+        root.DestroyTarget();
+        Engine.Step();
+        Assert.DoesNotContain(Engine.AllObjects(), o => o.name == "Lone");
+
         static void AssertSaved(Transform t)
         {
             Assert.Equal(new Vector3(1, 2, 3), t.position);

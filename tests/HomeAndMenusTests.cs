@@ -85,7 +85,12 @@ public class HomeAndMenusTests
         Assert.Equal("0", scene.gameUi.txtAllSocres.text);
 
         // isNew is 0: home opens, then plays level 1 again at once.
+        Animator clickRed = scene.gameUi.imgClickRed.GetComponent<Animator>();
         Assert.Contains("scene: HomeScene", host.Run("wait 3\nclick btnPause\nwait 0.1\nclick btnHome\nwait 0.6\nscreen"));
+        // The left scene's click-red hint no longer follows the count.
+        bool enabled = clickRed.enabled;
+        MyGameInfo.instance.HaveClickRedHint.Value = !MyGameInfo.instance.HaveClickRedHint.Value;
+        Assert.Equal(enabled, clickRed.enabled);
         Assert.Contains("scene: GameScene", host.Run("wait 1\nscreen"));
     }
 

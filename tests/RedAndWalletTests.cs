@@ -108,6 +108,14 @@ public class RedAndWalletTests
         Assert.False(bubble.activeSelf);
         host.Run("wait 7");
         Assert.True(bubble.activeSelf);
+
+        // Line 1 withdrawn, the next red ends line 2: the bar fills to full, and closes.
+        Reds.UpdateWithdrawInfo(1, true);
+        Reds.AddSchdule(199.99f - Reds.MCommonData.Schdule);
+        string screen = host.Run("click btnPao\nwait 3\nscreen");
+        Assert.Equal(200f, Reds.MCommonData.Schdule);
+        Assert.Contains("RedTwoPopup(Clone)/Progress/txtPro: 100.00%", screen);
+        Assert.Contains("popups: \n", host.Run("click btnClose2\nwait 1\nscreen"));
     }
 
     [Fact]

@@ -17,9 +17,9 @@ namespace BayatGames.SaveGamePro.Examples
 
         public void DestroyTarget()
         {
-            // Destroys the topmost ancestor and all under it; target must have a parent, or root
-            // is null.
-            Transform root = target.parent;
+            // Destroys the topmost ancestor and all under it, or target itself when it has no
+            // parent.
+            Transform root = target;
             while (root.parent != null)
             {
                 root = root.parent;

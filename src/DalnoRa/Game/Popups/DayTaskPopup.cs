@@ -306,11 +306,13 @@ namespace DalnoRa.Game.Popups
 
 
         /// <summary>
-        /// Runs however the popup is closed.
+        /// Runs however the popup is closed, so the message ad shown on open is hidden on the go
+        /// buttons' ways out too.
         /// </summary>
         private void OnDestroy()
         {
             MyGameInfo.instance.UpdateDayTasks();
+            HintAD();
         }
 
 

@@ -37,8 +37,8 @@ namespace DalnoRa.Game.Popups
         {
             MyGameInfo.isOpenRed = false;
             // Only this ad id uses the fly-to-icon exit, which moves the popup toward
-            // gameUi.redMove. btnOpen is disabled so it cannot be pressed during the 0.6 s
-            // animation.
+            // gameUi.redMove. Both open buttons are disabled so they cannot be pressed during the
+            // 0.6 s animation.
             if (adid == "level_up_hb_video")
             {
                 GameScene gameScene = parentScene as GameScene;
@@ -48,6 +48,7 @@ namespace DalnoRa.Game.Popups
                     gameScene.gameUi.ShowRedMove();
                 }
                 btnOpen.interactable = false;
+                btnOpen2.interactable = false;
                 StartCoroutine(CloseAnyse());
             }
             else

@@ -79,12 +79,13 @@ namespace DalnoRa.Game.Popups
             txtAdd.text = $"{reward.ToString("f2")}元已存入";
             txtHave.text = $"{have.ToString("f2")}元";
             txtProAdd.text = $"+{RedSchduleInfoMgr.RedSchdule.addSchdule.ToString("f2")}%";
-            // Values above 1 are wrapped to the current lap. In the example above, 1.3 and 1.5
-            // become 0.3 and 0.5.
+            // Values above 1 are taken into the lap the target ends in, whose end counts as full. In
+            // the example above, 1.3 and 1.5 become 0.3 and 0.5; 1.8 and 2.0 become 0.8 and 1.
             if (startValue>1||targetValue>1)
             {
-                startValue %= 1;
-                targetValue %= 1;
+                float lap = Mathf.Ceil(targetValue) - 1;
+                startValue = Mathf.Max(startValue - lap, 0);
+                targetValue -= lap;
             }
             float needTime = 0.5f;
             // The duration grows with the distance to fill, at 0.5 fill units per second. For

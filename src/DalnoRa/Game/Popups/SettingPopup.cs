@@ -69,6 +69,7 @@ namespace DalnoRa.Game.Popups
                 WeChatContral.Instance.UserUrl_sprite.Value = mSprite;
                 imgHead.sprite = mSprite;
             }
+            webRequest.Dispose();
         }
 
         public void OnCloseButtonPressed()

@@ -330,7 +330,7 @@ namespace DalnoRa.Game.Scenes
                         float my_reward = reward + videoReward;
                         // The amount shown is doubled under the same first-envelope condition that
                         // doubled the stored amount.
-                        if (MyGameInfo.instance.isFirstRed == 0)
+                        if (MyGameInfo.instance.isFirstRed == 0 && my_reward != MyGameInfo.instance.newRed)
                         {
                             my_reward = my_reward + my_reward;
                         }
@@ -381,6 +381,8 @@ namespace DalnoRa.Game.Scenes
             float inv = 0.1F;
             if (blocksToDestroy.Count > 0)
             {
+                // Taps wait until ApplyGravityAsync has refilled the cells.
+                gameDowninge = true;
                 int times = 0;
                 int totalPops = 0;
                 // Score comes from listScore indexed by position in the group, so a group of n
@@ -680,8 +682,8 @@ namespace DalnoRa.Game.Scenes
         {
             int score = 0;
             // The whole laser sweep takes about 1.5 s in total, whatever the number of targets;
-            // for example, 30 targets gives 0.05 s each. An empty list gives an infinite interval.
-            var inv = 1.5f / blocksToDestroy.Count;
+            // for example, 30 targets gives 0.05 s each. An empty list waits 1.5 s once.
+            var inv = 1.5f / Mathf.Max(blocksToDestroy.Count, 1);
             Vector3 startpos = block.transform.position;
             SoundManager.instance.PlaySound("Star1");
             foreach (var target in blocksToDestroy)
@@ -1457,9 +1459,8 @@ namespace DalnoRa.Game.Scenes
         {
             booster.transform.position = tilePositions[blockIdx];
             this.tileEntities[blockIdx] = booster;
-            // The row comes from dividing by height while indices are row-major by width, so the
-            // two only agree on square boards.
-            var rowNum = blockIdx / this.height;
+            // Indices are row-major, so the row is the index divided by the width.
+            var rowNum = blockIdx / this.width;
             booster.GetComponent<SpriteRenderer>().sortingOrder = this.height - rowNum;
             var particles = this.gamePools.boosterSpawnParticlesPool.GetObject();
             particles.AddComponent<AutoKillPooled>();
@@ -1884,9 +1885,8 @@ namespace DalnoRa.Game.Scenes
         {
             if (currentPopups.Count > 0)
             {
-                // CloseCurrentPopup shrinks the list while this loop walks it, so not every popup
-                // is necessarily closed.
-                for (int i = 0; i < currentPopups.Count; i++)
+                // CloseCurrentPopup shrinks the list, so the loop counts down from its size.
+                for (int i = currentPopups.Count; i > 0; i--)
                 {
                     CloseCurrentPopup();
                 }
@@ -1916,7 +1916,7 @@ namespace DalnoRa.Game.Scenes
                         RedSchduleInfoMgr.RedSchdule.AddSchdule(reward_temp);
 
                         float my_reward = reward + videoReward;
-                        if (MyGameInfo.instance.isFirstRed == 0)
+                        if (MyGameInfo.instance.isFirstRed == 0 && my_reward != MyGameInfo.instance.newRed)
                         {
                             my_reward = my_reward + my_reward;
                         }

@@ -128,6 +128,7 @@ namespace DalnoRa.Game.Scenes
                 WeChatContral.Instance.UserUrl_sprite.Value = sprite;
                 imgHead.sprite = sprite;
             }
+            webRequest.Dispose();
         }
 
         IEnumerator InGame()

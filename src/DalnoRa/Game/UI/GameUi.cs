@@ -139,7 +139,7 @@ namespace DalnoRa.Game.UI
             MyGameInfo.instance.HaveClickRedHint.Subscribe((bool b) => {
                var an= imgClickRed.gameObject.GetComponent<Animator>();
                an.enabled = b;
-            });
+            }).AddTo(this);
             UpdateRed();
             CheckLimitTime();
             // Both fly targets are the anchored positions shifted up by half the canvas height,
@@ -311,9 +311,9 @@ namespace DalnoRa.Game.UI
                         {
                             RedSchduleInfoMgr.RedSchdule.AddSchdule(reward2);
                             // reward is 0 here, so the amount shown is the video reward, doubled
-                            // on the first red.
+                            // on the first red unless it equals newRed, as the progress is.
                             float rm = reward + videoReward;
-                            if (MyGameInfo.instance.isFirstRed == 0)
+                            if (MyGameInfo.instance.isFirstRed == 0 && rm != MyGameInfo.instance.newRed)
                             {
                                 rm *= 2;
                             }
