@@ -21,8 +21,8 @@ public static class DoTweenExtension
     public static void TextJump(this Text mtext, float oldtext, float newText, float durtion, Action onComplete)
     {
         Sequence sequence = DOTween.Sequence();
-        // The sequence stays alive after completing instead of being killed.
-        sequence.SetAutoKill(false);
+        // The sequence is killed on completion.
+        sequence.SetAutoKill(true);
         sequence.Append(DOTween.To((value) =>
         {
             mtext.text = value.GetFloat(1).ToString();

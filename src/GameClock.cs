@@ -72,7 +72,7 @@ public class GameClock : MonoBehaviour
 
             isRun = true;
             Debug.Log("当前时间戳: " + time);
-            // An empty response still reaches isComplete(true). Only ServerTimeFaild marks it.
+            // An empty response sets ServerTimeFaild and reaches isComplete(false).
             if (!time.IsNullOrEmpty())
             {
                 mServerTime = (time).AutoCheckString().TryParseDouble().TimestampToDateTimeOnMillisecons();
@@ -87,7 +87,7 @@ public class GameClock : MonoBehaviour
             }
 
             if (isComplete != null)
-                isComplete(true);
+                isComplete(!time.IsNullOrEmpty());
            
         });
     }
@@ -167,9 +167,10 @@ public class GameClock : MonoBehaviour
             return;
 
         // Assumes the default 20 ms fixed step. Dividing by timeScale keeps real-time pace: at
-        // timeScale 2 there are 100 steps of 10 ms per real second. A timeScale below 1 casts to 0
-        // and the division throws.
-        millisecond += (int)20 / (int)Time.timeScale;
+        // timeScale 2 there are 100 steps of 10 ms per real second, at 0.5 25 steps of 40 ms. While
+        // paused (timeScale 0) no step advances it.
+        if (Time.timeScale > 0)
+            millisecond += (int)(20 / Time.timeScale);
         if (millisecond >= 1000)
         {//如果满1000毫秒，则进位;
             // Subtracting keeps the overflow, so 990 + 20 gives 10, not 0.
@@ -184,10 +185,10 @@ public class GameClock : MonoBehaviour
                     if (hour >= 24)
                     {//如果满24小时，则进位;
                         hour = 0; day++;
-                        // day++ reaching 31 resets it to 1, so every month counts 30 days and day
-                        // 31 never appears.
-                        if (day >= 31)
-                        { //如果满31天，则进位;
+                        // Past the last day of the month, e.g. day 29 of a 28-day February, it
+                        // rolls to day 1 of the next month.
+                        if (day > DateTime.DaysInMonth(year, month))
+                        { //如果过了本月最后一天，则进位;
                             day = 1; month++;
                             // Month 12 rolls to month 1 of the next year.
                             if (month >= 13)

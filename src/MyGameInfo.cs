@@ -140,13 +140,12 @@ public class MyGameInfo
     {
         get
         {
-            // This property shares the OnlineDataTime key, so writing it overwrites the online
-            // date. It is the only one of the two setters that skips the analytics event.
-            return PlayerPrefs.GetString("OnlineDataTime", System.DateTime.MinValue.ToString());
+            // Unlike OnlineDataTime, its setter sends no analytics event.
+            return PlayerPrefs.GetString("FristDataTime", System.DateTime.MinValue.ToString());
         }
         set
         {
-            PlayerPrefs.SetString("OnlineDataTime", value);
+            PlayerPrefs.SetString("FristDataTime", value);
         }
     }
 
@@ -541,7 +540,7 @@ public class MyGameInfo
     public int daySiginTimes = 20;
     /// <summary>
     /// The first loop unlocks one more day for each fully completed config row, but never beyond
-    /// OnLineDays. currPropDay is not saved, so the count is rebuilt on each call after a restart.
+    /// OnLineDays. currPropDay is not saved, so the count is rebuilt from 1 on each call.
     /// </summary>
     public void UpdateNewWD()
     {
@@ -551,6 +550,7 @@ public class MyGameInfo
         }
 
         NewWdHint.Value = false;
+        currPropDay = 1;
          
 
         for (int i=0;i<newMenConfigs.Count;i++)
@@ -572,7 +572,7 @@ public class MyGameInfo
           
         // Each unlocked day raises the hint and sends an event for at most one pending task. The
         // check order is level, video, prop, then cash.
-        for (int i = 0; i < currPropDay; i++)
+        for (int i = 0; i < currPropDay && i < newMenConfigs.Count; i++)
         {
             bool isLevelFinish = IsNewWDGet(i, "levelTask");
             bool isVideoFinish = IsNewWDGet(i, "videoTask");

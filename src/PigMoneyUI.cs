@@ -68,13 +68,14 @@ public class PigMoneyUI : Popup
 			// 0.40 to 0.55.
 			twoPopup.SetPanelInfo(oldPro, oldPro + reward / 100f, delegate(SchduleWD_2.ClickType type)
 			{ 
-				// Yesterday's amount is cleared only after the progress popup reports a click, so
-				// closing early keeps it.
+				// Yesterday's amount is already cleared; the redraw hides the claim button.
 				PigMoneyData.instance.LastDayPigMoney = 0;
 				UpdateUI();
 			});
-			// Progress is added as soon as the popup opens, before LastDayPigMoney is reset to 0.
+			// Progress is added as soon as the popup opens, and yesterday's amount is cleared with
+			// it, so it can be claimed only once.
 			RedSchduleInfoMgr.RedSchdule.AddSchdule(reward);
+			PigMoneyData.instance.LastDayPigMoney = 0;
 		}, true);
 		GameScene scene = parentScene as GameScene;
 		if (scene)

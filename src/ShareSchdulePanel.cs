@@ -167,6 +167,12 @@ public class ShareSchdulePanel : Popup
                         UpdatreUI();
                         parentScene.ShowText("提现成功，请留意微信信息！");
                     }
+                    else
+                    {
+                        // A refusal clears the flag and shows the claim button again.
+                        MyGameInfo.isClickWD = false;
+                        UpdatreUI();
+                    }
                 });
             }, () =>
             {
@@ -182,16 +188,15 @@ public class ShareSchdulePanel : Popup
     /// </summary>
     private void UpdatePush()
     {
-        // This assumes at least three config entries and only pushes the first three. The return
-        // ends the whole loop when any of these tiers has used every GetMoneyKey entry, so later
-        // tiers get no push.
+        // This assumes at least three config entries and only pushes the first three. A tier that
+        // has used every GetMoneyKey entry is skipped.
         for (int i = 0; i < 3; i++)
         {
             //拿到提领取状态和时间
             var tempTime = Util.Singleton<ShareRedSchduleData>.Instance.GetWDTimes(allShareConfigInfo[i].QuotaId);
             if (tempTime >= allShareConfigInfo[i].GetMoneyKey.Length)
             {
-                return;
+                continue;
             }
             var monkey = allShareConfigInfo[i].GetMoneyKey[tempTime];
             // Progress minus withdraw count gives the part of the current bar. For example, a

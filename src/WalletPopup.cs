@@ -274,9 +274,11 @@ public class WalletPopup : Popup
             if (info.withDrawKey != null && info.withDrawKey.Length > 0)
             {
                 // The line is marked withdrawn only after a successful push; a failure leaves the
-                // state unchanged.
+                // state unchanged. The button waits for the answer, so one tap sends one request.
+                btnWD.interactable = false;
                 RedSchduleVirtual.PushWithdraw(info.withDrawKey, delegate(bool pushState)
                 {
+                    btnWD.interactable = true;
                     if (pushState)
                     {
                         // 提现成功的Log

@@ -206,7 +206,7 @@ public class DailyFeaturesTests : IDisposable
         string s = host.Run("click btnPig\nwait 0.5\nscreen\nclick PigMoneyPopup(Clone)/btnGet\nwait 3");
         Assert.Contains("PigMoneyPopup(Clone)/txtIcon: 5.00%<size=30>进度</size>", s);
         Assert.Equal(5f, Progress());
-        Assert.Equal(5f, PigMoneyData.instance.LastDayPigMoney); // kept until the progress popup is closed
+        Assert.Equal(0f, PigMoneyData.instance.LastDayPigMoney); // cleared with the progress it gave
 
         s = host.Run("click CloseBtn\nwait 0.5\nscreen");
         Assert.Equal(0f, PigMoneyData.instance.LastDayPigMoney);

@@ -99,6 +99,33 @@ public class DayRulesTests : IDisposable
     }
 
     [Fact]
+    public void NewcomerDays_EachFullyClaimedRowUnlocksOneDay_HoweverOftenChecked()
+    {
+        TestGame.Fresh();
+        Launch(Day1);
+        MyGameInfo g = MyGameInfo.instance;
+        g.OnLineDays = 9;
+        string[] types = { "levelTask", "videoTask", "propTask", "cashTask" };
+        foreach (string type in types)
+        {
+            g.GetNewTask(0, type);
+        }
+        g.UpdateNewWD();
+        g.UpdateNewWD();
+        Assert.Equal(2, g.currPropDay);
+
+        for (int day = 1; day < g.newMenConfigs.Count; day++)
+        {
+            foreach (string type in types)
+            {
+                g.GetNewTask(day, type);
+            }
+        }
+        g.UpdateNewWD();
+        Assert.Equal(g.newMenConfigs.Count + 1, g.currPropDay);
+    }
+
+    [Fact]
     public void DayTaskHint_ShowsForADoneUnclaimedSlotOnly()
     {
         TestGame.Fresh();
