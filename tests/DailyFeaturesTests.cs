@@ -85,19 +85,9 @@ public class DailyFeaturesTests : IDisposable
 
         // Going to play closes the popup and its message ad with it.
         host.Run("click SiginPopup(Clone)/btnClose\nclick btnDayTask\nwait 0.5");
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            s = host.Run("click Item3/btn\nwait 0.5\nscreen");
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
+        string log = TestGame.Logged(() => s = host.Run("click Item3/btn\nwait 0.5\nscreen"));
         Assert.Contains("popups: \n", s);
-        Assert.Contains("[Ads] hide native", log.ToString());
+        Assert.Contains("[Ads] hide native", log);
     }
 
     /// <summary>A seed whose first draw of Random.Range(0, 100) falls in [lo, hi).</summary>

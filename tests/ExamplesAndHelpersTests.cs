@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using BayatGames.SaveGamePro.Examples;
 using UnityEngine;
@@ -266,17 +265,7 @@ public class ExamplesAndHelpersTests
     [Fact]
     public void AndroidToast_OffAndroidLogsTheMessageWithoutThrowing()
     {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            AndroidToast.Toast("saved!", AndroidToast.eToastType.eLong);
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        Assert.Contains("Toast:saved!", log.ToString());
+        string log = TestGame.Logged(() => AndroidToast.Toast("saved!", AndroidToast.eToastType.eLong));
+        Assert.Contains("Toast:saved!", log);
     }
 }

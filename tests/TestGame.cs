@@ -54,6 +54,23 @@ public static class TestGame
         return Output.ToString().Substring(from);
     }
 
+    /// <summary>What the engine's Debug log printed while action ran.</summary>
+    public static string Logged(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return log.ToString();
+    }
+
     /// <summary>What LoadingScene does before the game: the server's time arrives and MyGameInfo.Init runs.</summary>
     public static void InitToday()
     {
