@@ -93,13 +93,13 @@ namespace DalnoRa.Game.Common
         }
 		protected bool GetCombo(GameScene scene, int x , int y)
 		{
-			TileDef l = new TileDef(x, y - 1);
-			TileDef t = new TileDef(x, y + 1);
-			TileDef r = new TileDef(x - 1, y);
-			TileDef b = new TileDef(x + 1, y);
+			TileDef top = new TileDef(x, y - 1);
+			TileDef bottom = new TileDef(x, y + 1);
+			TileDef left = new TileDef(x - 1, y);
+			TileDef right = new TileDef(x + 1, y);
 
 			// True when any of the four orthogonal neighbours holds another ColorBomb.
-			if (IsCombo(scene, l.x, l.y) || IsCombo(scene, t.x, t.y) || IsCombo(scene, r.x, r.y) || IsCombo(scene, b.x, b.y))
+			if (IsCombo(scene, top.x, top.y) || IsCombo(scene, bottom.x, bottom.y) || IsCombo(scene, left.x, left.y) || IsCombo(scene, right.x, right.y))
 			{
 				return true;
 			}

@@ -37,10 +37,10 @@ namespace DalnoRa.Game.Popups
         /// </summary>
         public void OnClose()
         {
-            var group = parentScene as GameScene;
-            if (group != null)
+            var gameScene = parentScene as GameScene;
+            if (gameScene != null)
             {
-                group.EndAwardBoosters();
+                gameScene.EndAwardBoosters();
             }
 
             Close();

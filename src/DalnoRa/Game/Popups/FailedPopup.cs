@@ -88,7 +88,7 @@ namespace DalnoRa.Game.Popups
         /// <summary>
         /// Fills both score texts: curr is this run's score, and the best comes from GameMaxScore.
         /// </summary>
-        public void SetLevel(int curr)
+        public void SetScore(int curr)
         {
             txtMax.text = $"最高分数：{MyGameInfo.instance.GameMaxScore}";
             txtCurr.text = $"当前分数：{curr}";

@@ -60,8 +60,8 @@ namespace DalnoRa.Game.Popups
         {
             foreach (OverLevelConfig config in overLevelList)
             {
-                Transform transform = Instantiate(Prefab, Content, false);
-                itemDic.Add(config.value, transform.GetComponent<OverLevelItem>());
+                Transform item = Instantiate(Prefab, Content, false);
+                itemDic.Add(config.value, item.GetComponent<OverLevelItem>());
             }
             UpdateUI();
         }

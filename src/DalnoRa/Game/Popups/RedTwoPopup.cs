@@ -87,10 +87,10 @@ namespace DalnoRa.Game.Popups
                 startValue = Mathf.Max(startValue - lap, 0);
                 targetValue -= lap;
             }
-            float needTime = 0.5f;
+            float fillSpeed = 0.5f;
             // The duration grows with the distance to fill, at 0.5 fill units per second. For
             // example, going from 0.3 to 0.5 takes 0.4 s.
-            float durTime = (targetValue - startValue) / needTime;
+            float durTime = (targetValue - startValue) / fillSpeed;
             if (targetValue == 1&&startValue== 1)
             {
                 durTime = 0;

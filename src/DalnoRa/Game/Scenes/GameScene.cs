@@ -519,7 +519,7 @@ namespace DalnoRa.Game.Scenes
         /// Places a pooled effect, schedules its return after the given time, and plays all of its
         /// particle systems.
         /// </summary>
-        private void AudioPar(GameObject obj,float time,Vector3 pos)
+        private void PlayParticles(GameObject obj,float time,Vector3 pos)
         {
             
             obj.AddComponent<AutoKillPooled>().time = time;
@@ -562,7 +562,7 @@ namespace DalnoRa.Game.Scenes
                 if (combetype == ComeBoosterType.BombHColorBomb || combetype == ComeBoosterType.BombVColorBomb || combetype == ComeBoosterType.DynamiteColorBomb)
                 {
                     GameObject particles = gamePools.assimilateParticlesPool.GetObject();
-                    AudioPar(particles, 3.00F, blockToDestroy.transform.position);
+                    PlayParticles(particles, 3.00F, blockToDestroy.transform.position);
                     // This tween moves to the tile's current position, so it serves only as a
                     // 2-second timer.
                     LeanTween.move(blockToDestroy.gameObject, blockToDestroy.transform.position,2.00F).setOnComplete(() => {
@@ -578,7 +578,7 @@ namespace DalnoRa.Game.Scenes
                 else if(combetype == ComeBoosterType.ColorBombDouble)
                 {
                     GameObject particles = gamePools.doubleColorParticlesPool.GetObject();
-                    AudioPar(particles, 1.5F, blockToDestroy.transform.position);
+                    PlayParticles(particles, 1.5F, blockToDestroy.transform.position);
                     LeanTween.move(blockToDestroy.gameObject, blockToDestroy.transform.position, 0.5f).setOnComplete(() => {
                         var f = tileEntities.FindIndex(x => x == blockToDestroy.gameObject);
                         for (int i = 0; i < usedBoosters.Count; i++)
@@ -621,7 +621,7 @@ namespace DalnoRa.Game.Scenes
             else if (blockToDestroy.GetComponent<Booster>().type == BoosterType.ColorBomb)
             {
                 GameObject particles = gamePools.assimilateParticlesPool.GetObject();
-                AudioPar(particles, 3.00F, blockToDestroy.transform.position);
+                PlayParticles(particles, 3.00F, blockToDestroy.transform.position);
                 // A lone color bomb resolves to its target set, and StartColor fires a laser at
                 // each target before clearing.
                 blocksToDestroy = blockToDestroy.GetComponent<Booster>().Resolve(this, index);
@@ -692,8 +692,8 @@ namespace DalnoRa.Game.Scenes
                 yield return new WaitForSeconds(inv);
                 if (target != null)
                 {
-                    Animator bimator = target.GetComponent<Animator>();
-                    bimator.SetTrigger("NoMatchesLoop");
+                    Animator animator = target.GetComponent<Animator>();
+                    animator.SetTrigger("NoMatchesLoop");
                 }
             }
             yield return new WaitForSeconds(inv);
@@ -866,7 +866,7 @@ namespace DalnoRa.Game.Scenes
         /// Returns the blocker on the cell to its pool and empties that slot, then plays the ice
         /// effects. The return value is the ice score from the config.
         /// </summary>
-        private int DestroyIce(GameObject blocker, int idx)
+        private int DestroyIce(GameObject tile, int idx)
         {
             var score = this.gameConfig.GetBlockerScore(BlockerType.Ice);
             blockers[idx].GetComponent<PooledObject>().pool.ReturnObject(blockers[idx]);
@@ -874,7 +874,7 @@ namespace DalnoRa.Game.Scenes
             var particles = this.gamePools.iceParticlesPool.GetObject();
             if (particles != null)
             {
-                particles.transform.position = blocker.transform.position;
+                particles.transform.position = tile.transform.position;
                 particles.GetComponent<TileParticles>().fragmentParticles.Play();
             }
             SoundManager.instance.PlaySound("IceBreak");
@@ -888,10 +888,10 @@ namespace DalnoRa.Game.Scenes
         /// </summary>
         private int DestroyTileEntity(TileEntity tileEntity, bool playSound = true,bool isParticles= true)
         {
-            var skey = tileEntity.GetComponent<Block>();
-            if(skey != null)
+            var block = tileEntity.GetComponent<Block>();
+            if(block != null)
             {
-                skey.transform.Find("HLight").gameObject.SetActive(false);
+                block.transform.Find("HLight").gameObject.SetActive(false);
             }
             
             var score = gameConfig.GetScore(tileEntity);
@@ -905,14 +905,14 @@ namespace DalnoRa.Game.Scenes
                 }
             }
 
-            if (skey != null)
+            if (block != null)
             {
                 
-                if (skey.type == BlockType.Stone)
+                if (block.type == BlockType.Stone)
                 {
                     SoundManager.instance.PlaySound("Stone");
                 }
-                else if(skey.type == BlockType.Ball)
+                else if(block.type == BlockType.Ball)
                 {
                     SoundManager.instance.PlaySound("Ball");
                 }
@@ -920,19 +920,19 @@ namespace DalnoRa.Game.Scenes
                 {
                     SoundManager.instance.PlaySound("CubePress");
                 }
-                if (skey.type == BlockType.Block1)
+                if (block.type == BlockType.Block1)
                 {
                     MyGameInfo.instance.RemoveTile1 += 1;
                 }
-                if (skey.type == BlockType.Block2)
+                if (block.type == BlockType.Block2)
                 {
                     MyGameInfo.instance.RemoveTile2 += 1;
                 }
-                if (skey.type == BlockType.Block3)
+                if (block.type == BlockType.Block3)
                 {
                     MyGameInfo.instance.RemoveTile3 += 1;
                 }
-                if (skey.type == BlockType.Block4)
+                if (block.type == BlockType.Block4)
                 {
                     MyGameInfo.instance.RemoveTile4 += 1;
                 }
@@ -1098,7 +1098,7 @@ namespace DalnoRa.Game.Scenes
                 {
                     var index = j + i * this.width;
                     var tile = tileEntities[index];
-                    var ir = rand.Next(0, 5)/(float)100;
+                    var ir = rand.Next(0, 5)/100f;
                     if (tile != null)
                     {
                         tileEntities[index].SetActive(true);
@@ -1750,8 +1750,7 @@ namespace DalnoRa.Game.Scenes
             {
                 foreach (var block in collectableBlocks)
                 {
-                    var score = 100;
-                    this.ShowScoreText(score, block.transform.position);
+                    this.ShowScoreText(100, block.transform.position);
                     var particles = this.gamePools.GetParticles(block);
                     if (particles != null)
                     {
@@ -1957,7 +1956,7 @@ namespace DalnoRa.Game.Scenes
         public void OpenLosePopup() {
             this.OpenPopup<FailedPopup>("Popups/FailedPopup", popup =>
             {
-                popup.SetLevel(this.gameState.score);
+                popup.SetScore(this.gameState.score);
             }, true);
         }
 
@@ -2080,7 +2079,7 @@ namespace DalnoRa.Game.Scenes
             // Each booster type keeps its stock in PlayerPrefs, starting at 3. At 0, a rewarded
             // video refills it to 3. Otherwise the tap arms booster mode.
             var playerPrefsKey =  string.Format("num_boosters_{0}", (int)button.boosterType);
-            var unLock = PlayerPrefs.GetInt(playerPrefsKey,3);
+            var numBoosters = PlayerPrefs.GetInt(playerPrefsKey,3);
 
             string openid = "";
             if (button.boosterType == BoosterType.HorizontalBomb)
@@ -2099,7 +2098,7 @@ namespace DalnoRa.Game.Scenes
             {
                 openid = "dj_xx_video";
             }
-            if (unLock == 0)
+            if (numBoosters == 0)
             {
                 AdControl.Instance.ShowRwAd(openid, () =>
                 {

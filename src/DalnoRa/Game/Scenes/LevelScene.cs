@@ -32,14 +32,14 @@ namespace DalnoRa.Game.Scenes
             scrollRect.vertical = false;
             var avatar = Instantiate(avatarPrefab, scrollView.transform, false);
             // A missing key reads as 0 here, so it is treated as level 1.
-            int lastLevel = PlayerPrefs.GetInt("next_level");
-            if (lastLevel == 0)
-                lastLevel = 1;
+            int nextLevel = PlayerPrefs.GetInt("next_level");
+            if (nextLevel == 0)
+                nextLevel = 1;
             LevelButton curLevel = null;
             var levelButtons = scrollView.GetComponentsInChildren<LevelButton>();
             foreach (var levelButton in levelButtons)
             {
-                if(levelButton.numLevel == lastLevel)
+                if(levelButton.numLevel == nextLevel)
                 {
                     curLevel = levelButton;
                     break;

@@ -60,8 +60,8 @@ namespace DalnoRa.Game.UI
         public RectTransform end;
         public RectTransform pig;
         public Tween twen;
-        private bool isFH = false;
-        private bool isActiviy=false;
+        private bool isActiviy = false;
+        private bool isFH=false;
         private int goalScore;
 		void Start()
         {
@@ -457,9 +457,9 @@ namespace DalnoRa.Game.UI
 
         public void CheckPopup() {
             // The activity popup opens once per GameUi, on the level where Alllevel + 1 equals 4,
-            // unless either activity date is today; that early return leaves isFH unset, so the
+            // unless either activity date is today; that early return leaves isActiviy unset, so the
             // check repeats on the next call.
-            if ((MyGameInfo.instance.Alllevel + 1) == 4 && !isFH)
+            if ((MyGameInfo.instance.Alllevel + 1) == 4 && !isActiviy)
             {
                 if(MyGameInfo.instance.IsOneDay(Convert.ToDateTime(MyGameInfo.instance.ActivityDataTime1),MyGameInfo.instance.today)
                     || MyGameInfo.instance.IsOneDay(Convert.ToDateTime(MyGameInfo.instance.ActivityDataTime2), MyGameInfo.instance.today))
@@ -468,14 +468,14 @@ namespace DalnoRa.Game.UI
                 }
 
                 OnActivity();
-                isFH = true;
+                isActiviy = true;
             }
             // When Alllevel + 1 equals 5, ShareSchdulePanel opens once per GameUi, guarded by
-            // isActiviy.
-            if ((MyGameInfo.instance.Alllevel + 1) == 5 && !isActiviy)
+            // isFH.
+            if ((MyGameInfo.instance.Alllevel + 1) == 5 && !isFH)
             {
                 OnFH();
-                isActiviy = true;
+                isFH = true;
             }
         }
         public void OnFH()
