@@ -202,7 +202,7 @@ public class ExamplesAndHelpersTests
     }
 
     [Fact]
-    public void Rigibody2DExtension_EachCallSetsItsConstraintsAlone()
+    public void Rigidbody2DExtension_EachCallSetsItsConstraintsAlone()
     {
         TestGame.Fresh();
         Rigidbody2D body = new GameObject("Body").AddComponent<Rigidbody2D>();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Every method assigns rather than combines, so the last call replaces all earlier constraints.
 /// </summary>
-public static class Rigibody2DExtension
+public static class Rigidbody2DExtension
 {
     /// <summary>
     /// X轴型固定
