@@ -119,8 +119,7 @@ public  class ConfigMgr
         var targetOne = redIconList.Find(x => x.type == type);
         if (targetOne != null)
         {
-            var ireward = targetOne.video_reward;
-            return ireward;
+            return targetOne.video_reward;
         }
         else
         {
@@ -205,8 +204,8 @@ public  class ConfigMgr
     {
         // The current line is the hundreds band of Schdule plus one. A Schdule of 250 gives line
         // 3.
-        int schdule = (int)(RedSchduleInfoMgr.RedSchdule.MCommonData.Schdule / 100f) + 1;
-        List<RedSchduleSection> curConfig = redSchduleConfigs.FindAll(x =>x.linesId==schdule );
+        int linesId = (int)(RedSchduleInfoMgr.RedSchdule.MCommonData.Schdule / 100f) + 1;
+        List<RedSchduleSection> curConfig = redSchduleConfigs.FindAll(x =>x.linesId==linesId );
         if (curConfig.Count <= 0) return 0;
         // Rows are sorted ascending by threshold so the backward scan below finds the highest
         // threshold the current progress has reached.
@@ -214,17 +213,17 @@ public  class ConfigMgr
             return x.progressAlue.CompareTo(y.progressAlue); 
         });
         // GetSchdule is scaled by 100 to match the progressAlue units in the table.
-        float curSchdule = RedSchduleInfoMgr.RedSchdule.GetSchdule(schdule) * 100;
+        float curSchdule = RedSchduleInfoMgr.RedSchdule.GetSchdule(linesId) * 100;
 
-        float range = 0;
+        float min = 0;
         float max = 0;
-        // If progress is below every threshold, range and max stay 0 and the roll below returns 0.
+        // If progress is below every threshold, min and max stay 0 and the roll below returns 0.
         for (int i = curConfig.Count-1; i>=0; i--  )
         {
             if (curSchdule >= curConfig[i].progressAlue)
             {
                  
-                range = curConfig[i].min_a;
+                min = curConfig[i].min_a;
                 max = curConfig[i].max_a;
 
                 break;
@@ -234,7 +233,7 @@ public  class ConfigMgr
         float dampingNum = GetDamping();
 
         // The upper bound is exclusive, and Next throws if min_a exceeds max_a in the table.
-        float v = random.Next((int)(range * 100), (int)(max * 100)) / 100f;
+        float v = random.Next((int)(min * 100), (int)(max * 100)) / 100f;
 
         // The roll is scaled by the damping factor for today's video count. A scale of 50 halves
         // the reward.
@@ -268,31 +267,31 @@ public  class ConfigMgr
     {
         // Same line and threshold lookup as GetLevelRedPro, but it reads the _b columns and
         // applies no damping.
-        int schdule = (int)(RedSchduleInfoMgr.RedSchdule.MCommonData.Schdule / 100f) + 1;
-        List<RedSchduleSection> curConfig = redSchduleConfigs.FindAll(x => x.linesId == schdule);
+        int linesId = (int)(RedSchduleInfoMgr.RedSchdule.MCommonData.Schdule / 100f) + 1;
+        List<RedSchduleSection> curConfig = redSchduleConfigs.FindAll(x => x.linesId == linesId);
         if (curConfig.Count <= 0) return 0;
 
         curConfig.Sort(delegate (RedSchduleSection x, RedSchduleSection y) {
             return x.progressAlue.CompareTo(y.progressAlue);
         });
 
-        float curSchdule = RedSchduleInfoMgr.RedSchdule.GetSchdule(schdule) * 100;
+        float curSchdule = RedSchduleInfoMgr.RedSchdule.GetSchdule(linesId) * 100;
 
-        float range = 0;
+        float min = 0;
         float max = 0;
         for (int i = curConfig.Count - 1; i >= 0; i--)
         {
             if (curSchdule >= curConfig[i].progressAlue)
             {
 
-                range = curConfig[i].min_b;
+                min = curConfig[i].min_b;
                 max = curConfig[i].max_b;
 
                 break;
             }
         }
 
-        float v = random.Next((int)(range * 100), (int)(max * 100)) / 100f;
+        float v = random.Next((int)(min * 100), (int)(max * 100)) / 100f;
         return v;
 
     }
@@ -311,8 +310,6 @@ public  class ConfigMgr
 
         for (int i = 0; i < overLevelList.Count; i++)
         {
-            float minlevel = overLevelList[i].min;
-
             float maxlevel = overLevelList[i].max;
 
             MyGameInfo.instance.SetCGPro(overLevelList[i].value, maxlevel);

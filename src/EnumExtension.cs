@@ -10,8 +10,6 @@ public static class EnumExtension
     public static int GetEnumLength(System.Type e)
     {
         // Aliased names with equal values each count, so this is not the highest value plus one.
-        string[] type = System.Enum.GetNames(e);
-
-        return type.Length;
+        return System.Enum.GetNames(e).Length;
     }
 }

@@ -18,8 +18,8 @@ public class ListenGameRunState : MonoBehaviour
     /// <summary>
     /// Unity passes true when the app pauses, so the flag reads false while paused.
     /// </summary>
-    void OnApplicationPause(bool isShow)
+    void OnApplicationPause(bool isPaused)
     {
-        GameStatue_RunForward.Value = !isShow;
+        GameStatue_RunForward.Value = !isPaused;
     }
 }

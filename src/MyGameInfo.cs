@@ -1160,9 +1160,9 @@ public class MyGameInfo
     {
         if (add > 0)
         {
-            float child = GetCGPro(v) + add;
+            float total = GetCGPro(v) + add;
 
-            PlayerPrefs.SetFloat(v.ToString() + "-CGPro", child);
+            PlayerPrefs.SetFloat(v.ToString() + "-CGPro", total);
         }
     }
 

@@ -53,7 +53,7 @@ public class OverLevelItem : MonoBehaviour
 		MyGameInfo.instance.SetCGGet(cof.value);
 		get();
 	}
-	public void SetItem(OverLevelConfig config, float pros, bool isLock, bool isGet, System.Action onGet)
+	public void SetItem(OverLevelConfig config, float pros, bool isUnlock, bool isGet, System.Action onGet)
 	{
 		get = onGet;
 		cof = config;
@@ -63,14 +63,14 @@ public class OverLevelItem : MonoBehaviour
 		pro.SetActive(false);
 		btnGet.gameObject.SetActive(false);
 		txtReward.text = $"{config.value}<size=15>元</size>";
-		if (!isLock)
+		if (!isUnlock)
 		{
 			mark.SetActive(true);
 			txtLevel.text = $"{config.unlock}关解锁";
 		}
-		// Claimable only when progress reached 100 and isLock is true; otherwise the progress bar
+		// Claimable only when progress reached 100 and isUnlock is true; otherwise the progress bar
 		// shows.
-		if (pros >= 100 && isLock)
+		if (pros >= 100 && isUnlock)
 		{
 			if (isGet)
 			{

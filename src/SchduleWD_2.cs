@@ -81,10 +81,10 @@ public class SchduleWD_2 : Popup
         }
         SchduleAddValue.text = string.Format("+{0}%", (addValue * 100).ToString("0.00"));
 
-        float durValue = 0.5f;
+        float fillSpeed = 0.5f;
         // Fill speed is 0.5 of the bar per second, so a 0.2 rise takes 0.4 s and a full bar takes
         // 2 s.
-        var durTime = (targetValue - startValue) / durValue;
+        var durTime = (targetValue - startValue) / fillSpeed;
         SliderValue.fillAmount = startValue;
         SliderText.text = string.Format("{0}%", (startValue * 100).ToString("0.00"));
         // The close button stays hidden until the fill tween finishes, so the player sees the

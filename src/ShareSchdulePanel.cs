@@ -137,10 +137,10 @@ public class ShareSchdulePanel : Popup
         mDic_key_redSchduleItem = new Dictionary<int, ShareSchduleItem>(allShareConfigInfo.Count);
         foreach (var item in allShareConfigInfo)
         {
-            var ra = Instantiate(Prefab, Content, false).GetComponent<ShareSchduleItem>();
-            mDic_key_redSchduleItem.Add(item.QuotaId, ra);
+            var schduleItem = Instantiate(Prefab, Content, false).GetComponent<ShareSchduleItem>();
+            mDic_key_redSchduleItem.Add(item.QuotaId, schduleItem);
 
-            ra.SetClickTypeCall(() =>
+            schduleItem.SetClickTypeCall(() =>
             {
                 Debug.Log("提现回调方法调用");
                 if (!MyGameInfo.isClickWD)
@@ -193,16 +193,16 @@ public class ShareSchdulePanel : Popup
         for (int i = 0; i < 3; i++)
         {
             //拿到提领取状态和时间
-            var tempTime = Util.Singleton<ShareRedSchduleData>.Instance.GetWDTimes(allShareConfigInfo[i].QuotaId);
-            if (tempTime >= allShareConfigInfo[i].GetMoneyKey.Length)
+            var wdTimes = Util.Singleton<ShareRedSchduleData>.Instance.GetWDTimes(allShareConfigInfo[i].QuotaId);
+            if (wdTimes >= allShareConfigInfo[i].GetMoneyKey.Length)
             {
                 continue;
             }
-            var monkey = allShareConfigInfo[i].GetMoneyKey[tempTime];
+            var moneyKey = allShareConfigInfo[i].GetMoneyKey[wdTimes];
             // Progress minus withdraw count gives the part of the current bar. For example, a
             // schedule of 2.4 after 2 withdrawals gives 0.4.
-            var sliderValue = Util.Singleton<ShareRedSchduleData>.Instance.GetNowSchdule(allShareConfigInfo[i].QuotaId) - tempTime;
-            WeChatContral.Instance.PushCoins(monkey, sliderValue * 100, 0, (b) =>
+            var sliderValue = Util.Singleton<ShareRedSchduleData>.Instance.GetNowSchdule(allShareConfigInfo[i].QuotaId) - wdTimes;
+            WeChatContral.Instance.PushCoins(moneyKey, sliderValue * 100, 0, (b) =>
             {
             });
             if (sliderValue >= 1)
@@ -216,12 +216,12 @@ public class ShareSchdulePanel : Popup
     {
         foreach (var item in mDic_key_redSchduleItem)
         {
-            int isWithdraw = Util.Singleton<ShareRedSchduleData>.Instance.GetWDTimes(item.Key);
+            int wdTimes = Util.Singleton<ShareRedSchduleData>.Instance.GetWDTimes(item.Key);
             var tempInfo = ShareConfigInfoMgr.GetInfo(item.Key);
-            var sliderValue = Util.Singleton<ShareRedSchduleData>.Instance.GetNowSchdule(item.Key) - isWithdraw;
+            var sliderValue = Util.Singleton<ShareRedSchduleData>.Instance.GetNowSchdule(item.Key) - wdTimes;
             var isWD = Util.Singleton<ShareRedSchduleData>.Instance.IsWithdrawed(item.Key);
             item.Value.UpdateUI(sliderValue, tempInfo.Value, isWD, string.Format("{0}元奖励进度", tempInfo.Value));
-            Debug.Log("index:" + isWithdraw);
+            Debug.Log("index:" + wdTimes);
             Debug.Log("info:" + tempInfo.Value);
             Debug.Log("sliderValue:" + sliderValue);
             Debug.Log("itemkey:" + item.Key);

@@ -51,6 +51,6 @@ public static class StringExtension
     /// </summary>
     public static float GetFloat(this float value, int digits)
     {
-        return (float)Math.Round((double)value, digits, MidpointRounding.AwayFromZero);
+        return (float)Math.Round(value, digits, MidpointRounding.AwayFromZero);
     }
 }
